@@ -1,0 +1,5 @@
+public interface IPermissionProvider
+{
+	bool CheckCameraPermission();
+	void RequestCameraPermission();
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace QUAREDEX.GoldRush
+{
+	public class SplashPresenter : AbstractPresenter
+	{
+
+	}
+}
