@@ -15,18 +15,22 @@ namespace UnityEngine
             if (className != PERMISSION_CLASS) throw new Exception("java.lang.ClassNotFoundException: " + className);
         }
 
+        private bool _disposed;
+
         public T Call<T>(string methodName, params object[] args)
         {
+            if (_disposed) throw new ObjectDisposedException(PERMISSION_CLASS);
             if (methodName != "CheckCameraPermission") throw new Exception("java.lang.NoSuchMethodError: " + methodName);
             return (T)(object)Device.CameraPermission;
         }
 
         public void Call(string methodName, params object[] args)
         {
+            if (_disposed) throw new ObjectDisposedException(PERMISSION_CLASS);
             if (methodName != "RequestCameraPermission") throw new Exception("java.lang.NoSuchMethodError: " + methodName);
             Device.CameraPermission = Device.PermissionAnswer;
         }
 
-        public void Dispose() { }
+        public void Dispose() { _disposed = true; }
     }
 }

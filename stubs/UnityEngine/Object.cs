@@ -163,9 +163,6 @@ namespace UnityEngine
                 if (owner.activeInHierarchy && awoken) Engine.SetEnabledState(this, value);
             }
         }
-
-        /// <summary>Called by the engine as the component becomes active and enabled.</summary>
-        internal virtual void OnEnabledByEngine() { }
     }
 
     public class MonoBehaviour : Behaviour

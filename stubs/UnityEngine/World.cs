@@ -191,7 +191,12 @@ namespace UnityEngine
 
         private bool CanPlay() { return enabled && gameObject.activeInHierarchy; }
 
-        internal override void OnEnabledByEngine() { _playing = false; }
+        /// <summary>Enabling stops what played before; a source with a clip plays it again (play on awake).</summary>
+        internal void OnEnabledByEngine()
+        {
+            _playing = false;
+            if (m_Clip != null) Play();
+        }
     }
 
     public sealed class ParticleSystem : Component
@@ -242,7 +247,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { state = _state }; }
 
-        internal override void OnEnabledByEngine() { Fire(null); }
+        internal void OnEnabledByEngine() { Fire(null); }
 
         private void Fire(string trigger)
         {

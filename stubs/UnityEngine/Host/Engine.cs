@@ -240,7 +240,8 @@ namespace UnityHost
         {
             if (b.enableCalled == on) return;
             b.enableCalled = on;
-            if (on) b.OnEnabledByEngine();
+            if (on && b is Animator animator) animator.OnEnabledByEngine();
+            if (on && b is AudioSource source) source.OnEnabledByEngine();
             if (b is MonoBehaviour) Call(b, on ? "OnEnable" : "OnDisable");
         }
 
