@@ -39,7 +39,9 @@ namespace QUAREDEX.GoldRush
 
 		private GameObject CreateInstance(GameObject prototype)
 		{
-			return ResetInstance(Instantiate(prototype));
+			GameObject instance = Instantiate(prototype);
+			instance.name = prototype.name;
+			return ResetInstance(instance);
 		}
 
 		private GameObject ResetInstance(GameObject instance)
