@@ -52,6 +52,30 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void RankRisesOnlyPastAThresholdAndExperienceIsCountedFromIt()
+        {
+            Engine.LoadScene(Game.NewFolder(), MineScene.Build);
+            try
+            {
+                GameProgress progress = GameModel.Instance.Progress;
+                progress.Gold = 100;
+                Assert.False(progress.CalculateRankByExperience());
+                Assert.Equal("GREENHORN", progress.Rank);
+                Assert.Equal(100, progress.MaxXPForRank);
+                progress.Gold = 101;
+                Assert.True(progress.CalculateRankByExperience());
+                Assert.Equal("SEASONED MINER", progress.Rank);
+                Assert.Equal(1f, progress.CurrentXPForRank);
+                Assert.Equal(1000, progress.MaxXPForRank);
+                Assert.False(progress.CalculateRankByExperience());
+            }
+            finally
+            {
+                Engine.Quit();
+            }
+        }
+
         private static LootData ScriptableObjectNamed(string id)
         {
             foreach (RankData rank in GameModel.Instance.Balance.Ranks)
