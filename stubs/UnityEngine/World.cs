@@ -121,6 +121,12 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { _colors[name] = value; }
         public void SetTextureOffset(string name, Vector2 value) { _offsets[name] = value; }
         public Vector2 GetTextureOffset(string name) { Vector2 v; return _offsets.TryGetValue(name, out v) ? v : Vector2.zero; }
+
+        public override string ToString()
+        {
+            return string.Join(" ", _floats.Select(f => f.Key + "=" + f.Value.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture))
+                .Concat(_offsets.Select(o => o.Key + "=" + o.Value)));
+        }
     }
 
     public class Renderer : Component
