@@ -40,7 +40,7 @@ namespace Tests
         }
 
         /// <summary>From a first launch past the camera permission step, on the tutorial's searching screen.</summary>
-        public static readonly string[] Permitted = { "wait 3.4", "press CameraPermissionPresenter.OKButtonClick", "wait 0.7" };
+        public static readonly string[] Permitted = { "wait 3.4", "press CameraPermissionPresenter.OKButtonClick", "wait 0.9" };
 
         /// <summary>Opens the mound with three taps, tilts the phone down and pans three times.</summary>
         public static readonly string[] Dig = { "look mound", "wait 0.5", "tap", "tap", "tap", "wait 0.3", "look down", "wait 0.5",
