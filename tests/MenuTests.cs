@@ -11,13 +11,15 @@ namespace Tests
         [Fact]
         public void MainMenuShowsProgressBadgesSettingsTheQuitPanelAndTheProgressTutorial()
         {
-            string output = Game.Run(Game.AfterTutorial(), Game.Join(Menu, new[]
+            string folder = Game.AfterTutorial();
+            string output = Game.Run(folder, Game.Join(Menu, new[]
             {
                 "swipe 540 500 540 1500", "show", "swipe 540 1500 540 500", "swipe 540 1500 560 1400", "show", "press ProgressTutorialPresenter.PassTutorial",
                 "press MainMenuPresenter.OnSettingsClicked", "press SettingsPresenter.OnMusicToggleClicked", "show", "press SettingsPresenter.OnCloseClicked",
                 "key Escape", "wait 0.1", "key Escape", "wait 0.1", "show", "press QuitPresenter.OnCancelClicked", "wait 0.1", "show",
                 "press LevelBadgePresenter.PlayButtonClicked", "wait 0.2", "show", "press GameplayProgressPresenter.OnMenuClicked",
-                "press PausePresenter.OnGoToMainMenuClicked", "wait 0.1", "key Escape", "wait 0.1", "press QuitPresenter.OnQuitClicked", "wait 1", "show",
+                "press PausePresenter.OnGoToMainMenuClicked", "wait 0.1", "press MainMenuPresenter.ResetSettings", "key Escape", "wait 0.1",
+                "press QuitPresenter.OnQuitClicked", "wait 1", "show",
             }));
             string[] shows = output.Shows();
             string menu = shows[0];
@@ -39,6 +41,10 @@ namespace Tests
             Assert.StartsWith("State: SearchingGameState", shows[5]);
             Assert.DoesNotContain("Game theme", output);
             Assert.Equal(6, shows.Length);
+            string save = System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "README.MD"));
+            Assert.Contains("\"_gold\": 0,", save);
+            Assert.Contains("\"_cameraPermissionsState\": false", save);
+            Assert.DoesNotContain("TutorialsSettings", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "playerprefs.json")));
         }
 
         [Fact]

@@ -364,7 +364,7 @@ namespace UnityHost
             if (Fields.TryGetValue(type, out fields)) return fields;
             List<FieldInfo> found = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
-                found.InsertRange(0, t.GetFields(Members).Where(f => !f.IsNotSerialized && !f.IsInitOnly && !f.IsLiteral
+                found.InsertRange(0, t.GetFields(Members).Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && !f.IsLiteral
                     && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)));
             return Fields[type] = found.ToArray();
         }
