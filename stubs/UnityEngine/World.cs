@@ -19,7 +19,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        internal float distance;
     }
 
     public sealed class Camera : Behaviour
@@ -80,7 +79,7 @@ namespace UnityEngine
                 if (c.enabled && c.Intersect(ray, out d) && d <= maxDistance && d < best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { collider = c, point = ray.origin + ray.direction * d, distance = d };
+                    hitInfo = new RaycastHit { collider = c, point = ray.origin + ray.direction * d };
                 }
             }
             return hitInfo.collider != null;
@@ -193,7 +192,6 @@ namespace UnityEngine
         }
 
         public void Stop() { _playing = false; }
-        public void Pause() { _playing = false; }
 
         private bool CanPlay() { return enabled && gameObject.activeInHierarchy; }
 
