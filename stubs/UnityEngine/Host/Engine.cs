@@ -377,7 +377,8 @@ namespace UnityHost
             return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false);
         }
 
-        private static object NewPlain(Type t)
+        /// <summary>A plain object as Unity makes one: its parameterless constructor where there is one, else no constructor.</summary>
+        internal static object NewPlain(Type t)
         {
             return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
                 ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
