@@ -3,6 +3,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using Player;
+using UnityHost;
 using Xunit;
 
 // The game keeps static state: one scene at a time.
@@ -81,6 +82,27 @@ namespace Tests
             Directory.CreateDirectory(folder);
             foreach (string file in Directory.GetFiles(_tutorialFolder)) File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
             return folder;
+        }
+
+        /// <summary>From a later launch to the main menu, the rank-up panel closed.</summary>
+        public static readonly string[] MainMenu = { "wait 3.4", "press RankUpPresenter.CloseButtonClicked", "wait 0.1" };
+
+        /// <summary>Loads the player's scene without the command loop, runs the test, then quits as the player does.</summary>
+        public static string InScene(Action test)
+        {
+            StringWriter output = new StringWriter();
+            Engine.Output = output;
+            Engine.LoadScene(NewFolder(), MineScene.Build);
+            try { test(); }
+            finally { Engine.Quit(); }
+            return output.ToString();
+        }
+
+        /// <summary>Runs the scene's frames for that long.</summary>
+        public static void Frames(float seconds)
+        {
+            DateTime until = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < until) { Engine.Frame(); System.Threading.Thread.Sleep(30); }
         }
 
         public static string[] Join(params string[][] parts) { return parts.SelectMany(p => p).ToArray(); }

@@ -7,8 +7,7 @@ namespace Tests
     {
         /// <summary>From the main menu after the tutorial: a bonus code, play, and a first pan (the bonus level always drops a gold bar).</summary>
         public static readonly string[] BonusGoldBar = Game.Join(
-            new[] { "wait 3.4", "press RankUpPresenter.CloseButtonClicked", "wait 0.1", "press ProgressTutorialPresenter.PassTutorial",
-                "press MainMenuPresenter.OnBonusEntryClicked", "type CodeInput bonanza", "press BonusEntryPresenter.ActivateBonusClicked", "wait 0.1",
+            Game.MainMenu, new[] { "press ProgressTutorialPresenter.PassTutorial", "press MainMenuPresenter.OnBonusEntryClicked", "type CodeInput bonanza", "press BonusEntryPresenter.ActivateBonusClicked", "wait 0.1",
                 "press LevelBadgePresenter.PlayButtonClicked", "wait 0.3" }, Game.Dig, Game.LookUp);
 
         [Fact]

@@ -6,7 +6,7 @@ namespace Tests
     /// <summary>Jobs 9 to 13, from the main menu after the tutorial mine.</summary>
     public class MenuTests
     {
-        private static readonly string[] Menu = { "wait 3.4", "press RankUpPresenter.CloseButtonClicked", "wait 0.1" };
+        private static readonly string[] Menu = Game.MainMenu;
 
         [Fact]
         public void MainMenuShowsProgressBadgesSettingsTheQuitPanelAndTheProgressTutorial()

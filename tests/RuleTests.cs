@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
-using Player;
 using QUAREDEX.GoldRush;
-using UnityHost;
 using Xunit;
 
 namespace Tests
@@ -26,8 +24,7 @@ namespace Tests
         [Fact]
         public void DropChanceUsesTheRankOnlyOutsideBonusLevelsAndDropCountTruncatesAfterTheRankMultiplier()
         {
-            Engine.LoadScene(Game.NewFolder(), MineScene.Build);
-            try
+            Game.InScene(() =>
             {
                 PanningFactory factory = GameModel.Instance.PanningFactory;
                 GameProgress progress = GameModel.Instance.Progress;
@@ -45,18 +42,13 @@ namespace Tests
                 Assert.Equal(15, Call<int>(factory, "CalculateDropCount", Drop(gold, 1f, 10, 10)));
                 rank.LootCountMultiplier = 1f;
                 Assert.Equal(2, Call<int>(factory, "CalculateDropCount", Drop(gold, 1f, 2.9f, 2.9f)));
-            }
-            finally
-            {
-                Engine.Quit();
-            }
+            });
         }
 
         [Fact]
         public void RankRisesOnlyPastAThresholdAndExperienceIsCountedFromIt()
         {
-            Engine.LoadScene(Game.NewFolder(), MineScene.Build);
-            try
+            Game.InScene(() =>
             {
                 GameProgress progress = GameModel.Instance.Progress;
                 progress.Gold = 100;
@@ -69,11 +61,7 @@ namespace Tests
                 Assert.Equal(1f, progress.CurrentXPForRank);
                 Assert.Equal(1000, progress.MaxXPForRank);
                 Assert.False(progress.CalculateRankByExperience());
-            }
-            finally
-            {
-                Engine.Quit();
-            }
+            });
         }
 
         private static LootData ScriptableObjectNamed(string id)

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Player;
 using QUAREDEX.GoldRush;
 using UnityEngine;
-using UnityHost;
 using Xunit;
 
 namespace Tests
@@ -14,11 +11,9 @@ namespace Tests
         [Fact]
         public void ProgressComesBackFromTheSaveFileAndAMissingFileGivesFreshProgress()
         {
-            string folder = Game.NewFolder();
-            Engine.LoadScene(folder, MineScene.Build);
-            LocalDataStoreProvider store = new LocalDataStoreProvider();
-            try
+            Game.InScene(() =>
             {
+                LocalDataStoreProvider store = new LocalDataStoreProvider();
                 Assert.Null(store.Load().CurrentLevelName);
 
                 GameProgress progress = GameModel.Instance.Progress;
@@ -42,11 +37,7 @@ namespace Tests
                 Assert.Equal(new Vector3(1, -1, 2), loaded.SelectedMound.Position);
                 Assert.Equal(7, loaded.MoundCollectedLoot.Single().Count);
                 Assert.Equal("Gold", loaded.LevelCollectedLoot.Single().Id);
-            }
-            finally
-            {
-                Engine.Quit();
-            }
+            });
         }
     }
 }

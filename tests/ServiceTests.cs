@@ -14,24 +14,7 @@ namespace Tests
     /// <summary>Jobs 14 to 19: saving, leaderboard, analytics, sound, pool and the scene helpers.</summary>
     public class ServiceTests
     {
-        private static readonly string[] Menu = { "wait 3.4", "press RankUpPresenter.CloseButtonClicked", "wait 0.1", "press ProgressTutorialPresenter.PassTutorial" };
-
-        /// <summary>Loads the player's scene without the command loop, runs the test, then quits as the player does.</summary>
-        private static string InScene(Action test)
-        {
-            StringWriter output = new StringWriter();
-            Engine.Output = output;
-            Engine.LoadScene(Game.NewFolder(), MineScene.Build);
-            try { test(); }
-            finally { Engine.Quit(); }
-            return output.ToString();
-        }
-
-        private static void Frames(float seconds)
-        {
-            DateTime until = DateTime.Now.AddSeconds(seconds);
-            while (DateTime.Now < until) { Engine.Frame(); System.Threading.Thread.Sleep(30); }
-        }
+        private static readonly string[] Menu = Game.Join(Game.MainMenu, new[] { "press ProgressTutorialPresenter.PassTutorial" });
 
         [Fact]
         public void ProgressCodesTutorialsAndClocksComeBackOnTheNextLaunch()
@@ -64,7 +47,7 @@ namespace Tests
         public void PauseAndFocusLossSaveProgressAndClocks()
         {
             string folder = null;
-            InScene(() =>
+            Game.InScene(() =>
             {
                 folder = Application.persistentDataPath;
                 GameModel.Instance.Progress.ResetLevelProgress("YUKON RIDGE MINE", false, 3);
@@ -99,12 +82,12 @@ namespace Tests
             string output = Game.Run(Game.NewFolder(), "wait 2.5");
             Assert.Contains("GA screen: Splash", output);
 
-            string window = InScene(() =>
+            string window = Game.InScene(() =>
             {
                 GAv4Wrapper.Instance.SendGAScreen(EventScreen.Settings);
                 GAv4Wrapper.Instance.SendGAEvent(GABaseEvent.EventType.Pause);
                 GAv4Wrapper.Instance.SendGAEvent(GABaseEvent.EventType.LevelComplete, 5);
-                Frames(2.4f);
+                Game.Frames(2.4f);
             });
             string[] hits = window.Split('\n').Where(l => l.StartsWith("GA ")).ToArray();
             Assert.Equal(new[]
@@ -138,7 +121,7 @@ namespace Tests
         [Fact]
         public void PoolHandsOutIdleInstancesByPrototypeOrNameAndTakesThemBack()
         {
-            InScene(() =>
+            Game.InScene(() =>
             {
                 Pool pool = Pool.Instance;
                 GameObject prototype = Engine.RootObjects.First(r => r.name == "Prefabs").transform.Cast<Transform>().First(t => t.name == "Gold").gameObject;
@@ -194,7 +177,7 @@ namespace Tests
         [Fact]
         public void CountersStepToTheirTargetAndTheIOSAlternatesGrantAndQueueUntilSignIn()
         {
-            InScene(() =>
+            Game.InScene(() =>
             {
                 UICoroutineAnimator animator = UnityEngine.Object.FindObjectOfType<GameController>().gameObject.AddComponent<UICoroutineAnimator>();
                 typeof(UICoroutineAnimator).GetField("_imageFillAmountStep", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(animator, 0.05f);
@@ -204,7 +187,7 @@ namespace Tests
                 animator.StartCoroutine(animator.AnimateImageFillAmountCoroutine(image, 1, 4));
                 animator.StartCoroutine(animator.AnimateTextViewCounterCoroutine(text, 3, "{0} oz"));
                 Assert.Equal("1 oz", text.text);
-                Frames(0.3f);
+                Game.Frames(0.3f);
                 Assert.Equal(0.25f, image.fillAmount);
                 Assert.Equal("3 oz", text.text);
 
@@ -213,7 +196,7 @@ namespace Tests
                 board.ReportScore(5);
                 board.ShowLeaderboard();
                 Assert.False(Social.Active.localUser.authenticated);
-                Frames(1.2f);
+                Game.Frames(1.2f);
                 Assert.True(Social.Active.localUser.authenticated);
                 Assert.Null(board.onCompleteAction);
             });
