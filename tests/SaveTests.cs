@@ -9,7 +9,7 @@ namespace Tests
     public class SaveTests
     {
         [Fact]
-        public void ProgressComesBackFromTheSaveFileAndAMissingFileGivesFreshProgress()
+        public void ProgressButNotTheMoundsLootComesBackFromTheSaveFileAndAMissingFileGivesFreshProgress()
         {
             Game.InScene(() =>
             {
@@ -35,7 +35,7 @@ namespace Tests
                 Assert.Equal(1, loaded.SelectedMound.CurrentPanCount);
                 Assert.Equal(3, loaded.SelectedMound.PanCount);
                 Assert.Equal(new Vector3(1, -1, 2), loaded.SelectedMound.Position);
-                Assert.Equal(7, loaded.MoundCollectedLoot.Single().Count);
+                Assert.Null(loaded.MoundCollectedLoot);
                 Assert.Equal("Gold", loaded.LevelCollectedLoot.Single().Id);
             });
         }

@@ -129,12 +129,12 @@ namespace UnityEngine
 
         public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json, Settings); }
 
-        /// <summary>Unity's rules: public and [SerializeField] fields only, never properties or events.</summary>
+        /// <summary>Unity's rules: public and [SerializeField] fields of serializable types only, never properties or events.</summary>
         private sealed class UnityFieldsResolver : DefaultContractResolver
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
-                return Engine.SerializedFields(objectType).Cast<MemberInfo>().ToList();
+                return Engine.SerializedFields(objectType).Where(f => Engine.IsSerializable(f.FieldType)).Cast<MemberInfo>().ToList();
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)

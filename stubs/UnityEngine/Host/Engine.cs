@@ -369,7 +369,7 @@ namespace UnityHost
             return Fields[type] = found.ToArray();
         }
 
-        private static bool IsSerializable(Type t)
+        internal static bool IsSerializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return IsSerializable(t.GetElementType());
