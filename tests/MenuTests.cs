@@ -63,14 +63,15 @@ namespace Tests
         }
 
         [Fact]
-        public void WinterComesWhenTheMiningClockRunsOutAndCanBeWaitedOutOrSkipped()
+        public void WinterComesWhenTheMiningClockRunsOutAndCanBeSkippedOrWaitedOutOnItsPanelOrTheMenu()
         {
             string output = Game.Run(Game.AfterTutorial(), Game.Join(Menu, new[]
             {
                 "press ProgressTutorialPresenter.PassTutorial", "set Winter.WinterDuration 2", "press LevelBadgePresenter.PlayButtonClicked", "wait 0.2",
                 "set Winter._miningTimeLeft 1.5", "press GameplayProgressPresenter.OnMenuClicked", "wait 1", "show", "press PausePresenter.OnCloseClicked",
                 "wait 0.6", "show", "wait 1.2", "show", "press WinterIsHerePresenter.OnRestartGameForMoney", "wait 0.2", "show",
-                "set Winter._miningTimeLeft 0.2", "wait 0.5", "show", "press WinterIsHerePresenter.OnWaitForWinterEnd", "wait 0.2", "show", "wait 2.2", "show",
+                "set Winter._miningTimeLeft 0.2", "wait 0.5", "show", "wait 2.8", "show",
+                "set Winter._miningTimeLeft 0.2", "wait 0.5", "press WinterIsHerePresenter.OnWaitForWinterEnd", "wait 0.2", "show", "wait 2.2", "show",
             }));
             string[] shows = output.Shows();
             Assert.Contains("textProgressWinterIsComing \"00:01m until Winter\"", shows[0]);
@@ -85,10 +86,12 @@ namespace Tests
             Assert.StartsWith("State: WinterHereGameState", shows[4]);
             Assert.Contains("price \"10\"", shows[4]);
             Assert.DoesNotContain("Winter Tutorial(Clone)", shows[4]);
-            Assert.StartsWith("State: MainMenuState", shows[5]);
-            Assert.Contains("anim=Winter", shows[5]);
-            Assert.Contains("playIn \"00:01\"", shows[5]);
-            Assert.Contains("Level Badge(Clone) anim=Current", shows[6]);
+            Assert.StartsWith("State: SearchingGameState", shows[5]);
+            Assert.Matches("01:5\\dm until Winter", shows[5]);
+            Assert.StartsWith("State: MainMenuState", shows[6]);
+            Assert.Contains("anim=Winter", shows[6]);
+            Assert.Contains("playIn \"00:01\"", shows[6]);
+            Assert.Contains("Level Badge(Clone) anim=Current", shows[7]);
         }
 
         [Fact]
@@ -113,6 +116,7 @@ namespace Tests
             Assert.Contains("00:02m until Winter", shows[3]);
             Assert.StartsWith("State: MainMenuState", shows[4]);
             Assert.Contains("Level Badge(Clone) anim=Current", shows[4]);
+            Assert.Contains("previousLevelName \"BONUS GOLDEN VEIN\"", shows[4]);
             Assert.DoesNotContain("BONUS GOLDEN VEIN\"", shows[4].Split("pos2")[0].Split("pos1")[1]);
             Assert.Contains("codeWasEnteredField", shows[5]);
             Assert.Contains("Audio Music plays Bonus level theme (loop)", output);
