@@ -27,6 +27,7 @@ namespace Tests
             Assert.Contains("rankName \"GREENHORN\"", menu);
             Assert.Contains("goldbarAmount \"0\"", menu);
             Assert.Contains("xpLable \"" + gold + "/100 XP\"", menu);
+            Assert.Contains("expCounter \"" + gold + "/100 XP\"", menu);
             Assert.Contains("xpProgressBar fill=0." + gold.PadLeft(2, '0'), menu);
             Assert.Contains("Level Badge(Clone) anim=Previous", menu);
             Assert.Contains("previousMineGoldGained \"" + gold + " oz\"", menu);
@@ -48,18 +49,24 @@ namespace Tests
         }
 
         [Fact]
-        public void GoldEarnsExperienceAndPassingAThresholdRanksUpOnTheMainMenu()
+        public void GoldEarnsExperienceAndPassingAThresholdRanksUpOnTheMainMenuUpToTheTopRank()
         {
             string output = Game.Run(Game.AfterTutorial(), Game.Join(Menu, new[]
             {
                 "press ProgressTutorialPresenter.PassTutorial", "press LevelBadgePresenter.PlayButtonClicked", "wait 0.2",
                 "set GameModel.Progress.Gold 150", "press GameplayProgressPresenter.OnMenuClicked", "press PausePresenter.OnGoToMainMenuClicked", "wait 0.2", "show",
+                "press RankUpPresenter.CloseButtonClicked", "press LevelBadgePresenter.PlayButtonClicked", "wait 0.2", "set GameModel.Progress.Gold 1200",
+                "press GameplayProgressPresenter.OnMenuClicked", "press PausePresenter.OnGoToMainMenuClicked", "wait 0.2", "show",
             }));
-            string menu = output.Shows().Last();
+            string[] shows = output.Shows();
+            string menu = shows[0];
             Assert.Contains("rankName \"SEASONED MINER\"", menu);
             Assert.Contains("Rank Up(Clone) anim=SEASONED MINER", menu);
             Assert.Contains("goldAmount \"150 oz\"", menu);
             Assert.Matches("xpLable \"\\d+/1000 XP\"", menu);
+            Assert.Contains("Rank Up(Clone) anim=GOLD TYCOON", shows[1]);
+            Assert.Matches("expCounter \"1\\d{3}/1000 XP\"", shows[1]);
+            Assert.DoesNotContain("Exception", output);
         }
 
         [Fact]

@@ -85,6 +85,7 @@ namespace Tests
             Assert.StartsWith("State: MainMenuState", menu);
             Assert.Contains("previousLevelName \"TUTORIAL CREEK CAMP\"", menu);
             Assert.Matches("currentLevelName \"(KLONDIKE|YUKON|SIERRA) (CREEK|GULCH|RIDGE) (CLAIM|DIGGINGS|MINE)\"", menu);
+            Assert.DoesNotContain("couldn't be started", Game.TutorialOutput);
         }
     }
 }

@@ -137,9 +137,7 @@ namespace QUAREDEX.GoldRush
             _rankIcon.sprite = GetSpriteByRank(progress.Rank);
             _rankTitle.text = progress.Rank;
 
-            // Takes the last rank whose threshold is still above the player's experience; this
-            // throws if experience has reached every threshold.
-            int levelUpExp = balance.Ranks.Last(r => progress.Experience < r.RankUpExperience).RankUpExperience;
+            int levelUpExp = progress.MaxXPForRank;
 
             _expCounter.text = string.Format(_indicatorFormats.ExpCounterFormat,
                                     (int)(progress.Experience), (int)levelUpExp);

@@ -118,7 +118,7 @@ namespace QUAREDEX.GoldRush
 
             // Only one ripple coroutine runs at a time, and none is started while inactive because
             // StartCoroutine would fail.
-            if (!_isShaked && gameObject.activeSelf)
+            if (!_isShaked && gameObject.activeInHierarchy)
             {
                 StartCoroutine(AnimateWaterShakeCoroutine());
                 _isShaked = true;
