@@ -134,7 +134,7 @@ namespace UnityEngine
         {
             protected override List<MemberInfo> GetSerializableMembers(Type objectType)
             {
-                return Engine.SerializedFields(objectType).Where(f => Engine.IsSerializable(f.FieldType)).Cast<MemberInfo>().ToList();
+                return Engine.SerializedFields(objectType).Cast<MemberInfo>().ToList();
             }
 
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)

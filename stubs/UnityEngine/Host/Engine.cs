@@ -357,7 +357,7 @@ namespace UnityHost
 
         #region Serialization
 
-        /// <summary>The fields Unity serializes: public or [SerializeField], not static, const, readonly or [NonSerialized].</summary>
+        /// <summary>The fields Unity serializes: public or [SerializeField], not static, const, readonly or [NonSerialized], of a type it can serialize.</summary>
         public static FieldInfo[] SerializedFields(Type type)
         {
             FieldInfo[] fields;
@@ -365,11 +365,11 @@ namespace UnityHost
             List<FieldInfo> found = new List<FieldInfo>();
             for (Type t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
                 found.InsertRange(0, t.GetFields(Members).Where(f => !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && !f.IsLiteral
-                    && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !typeof(Delegate).IsAssignableFrom(f.FieldType)));
+                    && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !typeof(Delegate).IsAssignableFrom(f.FieldType) && IsSerializable(f.FieldType)));
             return Fields[type] = found.ToArray();
         }
 
-        internal static bool IsSerializable(Type t)
+        private static bool IsSerializable(Type t)
         {
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return IsSerializable(t.GetElementType());
@@ -388,7 +388,7 @@ namespace UnityHost
         internal static void FillSerialized(object target, int depth)
         {
             if (depth > 7) return;
-            foreach (FieldInfo f in SerializedFields(target.GetType()).Where(f => IsSerializable(f.FieldType)))
+            foreach (FieldInfo f in SerializedFields(target.GetType()))
             {
                 Type t = f.FieldType;
                 object value = f.GetValue(target);
@@ -405,7 +405,7 @@ namespace UnityHost
 
         private static void CopySerialized(object source, object target, Dictionary<Object, Object> map, int depth)
         {
-            foreach (FieldInfo f in SerializedFields(source.GetType()).Where(f => IsSerializable(f.FieldType)))
+            foreach (FieldInfo f in SerializedFields(source.GetType()))
                 f.SetValue(target, CopyValue(f.GetValue(source), map, depth));
         }
 
