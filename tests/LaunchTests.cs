@@ -1,3 +1,4 @@
+using System.Linq;
 using QUAREDEX.GoldRush;
 using Xunit;
 
@@ -34,6 +35,20 @@ namespace Tests
             Assert.Equal(granted, searching.Contains("Backplane"));
             Assert.Contains("Welcome Tutorial(Clone)", searching);
             Assert.Contains("TUTORIAL", searching);
+            if (!granted) return;
+
+            // The camera disabled and enabled again shows the feed on one quad.
+            Game.InScene(() =>
+            {
+                Game.Frames(3.4f);
+                UnityEngine.Object.FindObjectOfType<CameraPermissionPresenter>().OKButtonClick();
+                Game.Frames(0.8f);
+                AR_CameraController.Instance.enabled = false;
+                Game.Frames(0.1f);
+                AR_CameraController.Instance.enabled = true;
+                Game.Frames(0.1f);
+                Assert.Single(AR_CameraController.Instance.transform.Cast<UnityEngine.Transform>(), t => t.name == "Backplane");
+            });
         }
     }
 }

@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using QUAREDEX.GoldRush;
+using UnityEngine;
 using Xunit;
 
 namespace Tests
@@ -61,6 +63,26 @@ namespace Tests
                 Assert.Equal(1f, progress.CurrentXPForRank);
                 Assert.Equal(1000, progress.MaxXPForRank);
                 Assert.False(progress.CalculateRankByExperience());
+            });
+            Game.InScene(() =>
+            {
+                GameProgress progress = GameModel.Instance.Progress;
+                progress.Gold = 1500;
+                Assert.True(progress.CalculateRankByExperience());
+                Assert.Equal("GOLD TYCOON", progress.Rank);
+            });
+        }
+
+        [Fact]
+        public void MoundsSpawnPastThePlayerOffsetAlikeOnBothSidesOfEachAxis()
+        {
+            Game.InScene(() =>
+            {
+                Game.Frames(0.1f);
+                Vector3[] spawns = Enumerable.Range(0, 200).Select(i => Call<Vector3>(GameModel.Instance.MoundFactory, "GetRandomPosition")).ToArray();
+                Assert.All(spawns, p => Assert.InRange(Mathf.Abs(p.x), 1f, 3f));
+                Assert.All(spawns, p => Assert.InRange(Mathf.Abs(p.z), 1f, 3f));
+                Assert.Contains(spawns, p => p.x < 0);
             });
         }
 

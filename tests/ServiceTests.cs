@@ -116,6 +116,22 @@ namespace Tests
             Assert.Matches("Effects \\d plays Mound [12]", loud);
             Assert.Matches("Audio Panning plays Panning [12]", loud);
             Assert.DoesNotContain("theme", loud);
+
+            // A theme played or continued while the last one fades out (mine cleared, then the main menu) keeps playing.
+            Game.InScene(() =>
+            {
+                SoundProvider sound = SoundProvider.Instance;
+                AudioSource music = (AudioSource)typeof(SoundProvider).GetField("loopAudioSource", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(sound);
+                foreach (Action play in new Action[] { sound.PlayMainMenuTheme, sound.ContinueLoopTheme })
+                {
+                    sound.StopLoopTheme();
+                    Game.Frames(0.5f);
+                    play();
+                    Game.Frames(2f);
+                    Assert.True(music.isPlaying);
+                    Assert.Equal(1f, music.volume);
+                }
+            });
         }
 
         [Fact]

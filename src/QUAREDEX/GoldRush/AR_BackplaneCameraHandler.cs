@@ -47,7 +47,10 @@ namespace QUAREDEX.GoldRush
                 _backPlaneTexture.Stop();
             }
             _backPlaneTexture = null;
-
+            if (_backplaneTransform != null)
+            {
+                Destroy(_backplaneTransform.gameObject);
+            }
         }
 
         public override void SetActive(bool state)

@@ -23,6 +23,11 @@ namespace QUAREDEX.GoldRush
             ARCamera = GetComponent<Camera>();
         }
 
+        private void OnDisable()
+        {
+            DeInitHandlers();
+        }
+
         private void Update()
         {
             foreach (AbstractCameraHandler handler in _handlers)

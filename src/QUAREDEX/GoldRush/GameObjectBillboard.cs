@@ -14,6 +14,10 @@ namespace QUAREDEX.GoldRush
 		private Transform _cameraTransform;
 		#endregion
 
+		#region Private fields
+		private Coroutine _lookAtCameraCoroutine;
+		#endregion
+
 		#region Private properties
 		private Transform ActiveCamera
 		{
@@ -32,12 +36,12 @@ namespace QUAREDEX.GoldRush
 		#region Unity methods
 		private void OnEnable()
 		{
-			StartCoroutine(LookAtCameraCoroutine());
+			_lookAtCameraCoroutine = StartCoroutine(LookAtCameraCoroutine());
 		}
 
 		private void OnDisable()
 		{
-			StopCoroutine(LookAtCameraCoroutine());
+			StopCoroutine(_lookAtCameraCoroutine);
 		}
 		#endregion
 

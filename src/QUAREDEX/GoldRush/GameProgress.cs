@@ -417,8 +417,8 @@ namespace QUAREDEX.GoldRush
 			
 			RankData currentRankData = _balance.Ranks.SingleOrDefault(r => r.Name == Rank);
 			// Strict less-than, so experience equal to a threshold does not rank up. Example: the
-			// next rank at 100 is reached at 101, not 100.
-			RankData rankData = _balance.Ranks.SingleOrDefault(r => r.RankUpExperience < Experience && r.RankUpExperience > currentRankData.RankUpExperience);
+			// next rank at 100 is reached at 101, not 100. Past several thresholds, the highest wins.
+			RankData rankData = _balance.Ranks.Where(r => r.RankUpExperience < Experience && r.RankUpExperience > currentRankData.RankUpExperience).OrderBy(r => r.RankUpExperience).LastOrDefault();
 
 			if(rankData != null && currentRankData != rankData)
 			{

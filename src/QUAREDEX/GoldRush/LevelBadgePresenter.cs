@@ -93,6 +93,7 @@ namespace QUAREDEX.GoldRush
                 else
                 {
                     GameModel.Instance.LevelsFactory.BuildLevel();
+                    _currentLevelName.text = _progress.CurrentLevelName;
                     _animator.SetTrigger("Current");
                 }
             }

@@ -114,8 +114,13 @@ public class LootPresenter : AbstractPresenter
         {
             return viewData.Prototype;
         }
-        //Fallback
-        return GameObject.CreatePrimitive(PrimitiveType.Capsule);
+        //Fallback: a capsule that is still a loot item, so showing and hiding it work and its gold
+        //is credited. The capsule itself goes at the end of the frame, once AddItem has copied it.
+        GameObject fallback = GameObject.CreatePrimitive(PrimitiveType.Capsule);
+        fallback.AddComponent<Animator>();
+        fallback.AddComponent<LootItem>();
+        Destroy(fallback);
+        return fallback;
     }
 
     /// <summary>

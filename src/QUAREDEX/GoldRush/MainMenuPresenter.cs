@@ -96,8 +96,7 @@ namespace QUAREDEX.GoldRush
         }
 
         /// <summary>
-        /// Handlers are added on every enable but removed only on destroy, so disabling and
-        /// re-enabling the menu adds them twice.
+        /// Handlers are added on every enable and removed on every disable.
         /// </summary>
         private void OnEnable()
         {
@@ -110,7 +109,7 @@ namespace QUAREDEX.GoldRush
             Bonus.OnBonusEnds += RemoveBonusAffects;
         }
 
-        private void OnDestroy()
+        private void OnDisable()
         {
             SettingsPresenter.OnCloseClickedEvent -= DestroySettingsPanel;
             QuitPresenter.OnCancelClickedEvent -= DestroyQuitPanel;

@@ -21,6 +21,7 @@ namespace QUAREDEX.GoldRush
 
 		#region Private fields
 		private Image[] _layoutValues = null;
+		private Coroutine _animateProgressCoroutine;
 		#endregion
 
 		#region Non-exposed fields
@@ -33,12 +34,12 @@ namespace QUAREDEX.GoldRush
 		{
 			_level = SingletonMonoBehaviour<GameModel>.Instance.LevelsFactory.ActiveLevel;
 
-			StartCoroutine(AnimateProgressCoroutine());
+			_animateProgressCoroutine = StartCoroutine(AnimateProgressCoroutine());
 		}
 
 		private void OnDisable()
 		{
-			StopCoroutine(AnimateProgressCoroutine());
+			StopCoroutine(_animateProgressCoroutine);
 		}
 		#endregion
 

@@ -89,10 +89,7 @@ namespace QUAREDEX.GoldRush
             #region Calculate Random Position
 
             float randX = 0;
-            // X gets SpawnPlayerOffset once unconditionally and then once more by sign; Z gets it
-            // only by sign. With distance 2 and offset 1, a roll of 0.5 gives X = 2.5 but Z = 1.5.
             randX += UnityEngine.Random.Range(-minerData.SpawnMaxDistance, minerData.SpawnMaxDistance); // Uniform Distribution
-            randX += minerData.SpawnPlayerOffset;
             randX += randX > 0 ? minerData.SpawnPlayerOffset : -minerData.SpawnPlayerOffset; // Offset - 1|1
 
             float randZ = 0;

@@ -22,6 +22,8 @@ public class SoundProvider : SingletonMonoBehaviour<SoundProvider>
 	[SerializeField] private List<AudioClip> touchMoundClips = null;
 	[SerializeField] private List<AudioClip> panningClips = null;
 	private Dictionary<ClipType, AudioClip> clips;
+	private Coroutine _fadeOutCoroutine;
+	private float _volumeBeforeFadeOut;
 
 	void Start ()
 	{
@@ -118,12 +120,27 @@ public class SoundProvider : SingletonMonoBehaviour<SoundProvider>
 	public void StopLoopTheme()
 	{
 		Debug.Log("STOP!!!");
-		StartCoroutine(FadeOut(loopAudioSource, fadeDuration));
+		_volumeBeforeFadeOut = loopAudioSource.volume;
+		_fadeOutCoroutine = StartCoroutine(FadeOut(loopAudioSource, fadeDuration));
 	}
 	
 	public void ContinueLoopTheme()
 	{
+		CancelFadeOut();
 		loopAudioSource.Play();
+	}
+
+	/// <summary>
+	/// A theme played again while the fade still runs is neither faded nor stopped by it.
+	/// </summary>
+	private void CancelFadeOut()
+	{
+		if (_fadeOutCoroutine != null)
+		{
+			StopCoroutine(_fadeOutCoroutine);
+			_fadeOutCoroutine = null;
+			loopAudioSource.volume = _volumeBeforeFadeOut;
+		}
 	}
 	
 	
@@ -142,10 +159,12 @@ public class SoundProvider : SingletonMonoBehaviour<SoundProvider>
 		
 		audioSource.Stop();
 		audioSource.volume = startVolume;
+		_fadeOutCoroutine = null;
 	}
 
 	private void PlayLoopClip(AudioClip clip)
 	{
+		CancelFadeOut();
 		loopAudioSource.clip = clip;
 		loopAudioSource.loop = true;
 		loopAudioSource.Play();
