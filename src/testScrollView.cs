@@ -10,7 +10,7 @@ public class testScrollView : MonoBehaviour {
 	public void Add () {
 		if(goPrefab)
 		{
-			GameObject goNew = (GameObject)GameObject.Instantiate(goPrefab);
+			GameObject goNew = GameObject.Instantiate(goPrefab);
 			goNew.transform.SetParent(goPrefab.transform.parent);
 			LinkImageText lit = goNew.GetComponentInChildren<LinkImageText>();
 			lit.text = "<quad name=xb_a size=25 width=1 />";

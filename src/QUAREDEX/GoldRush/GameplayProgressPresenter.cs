@@ -73,7 +73,7 @@ public class GameplayProgressPresenter : AbstractPresenter
             time = SingletonMonoBehaviour<Bonus>.Instance.BonusValidUntil - System.DateTime.Now;
             // Fill rises from 0 to 1 as the bonus time runs out. With 60 s left of 240 s, fill is
             // 0.75.
-            _imageProgressWinterIsComing.fillAmount = 1f - (float)time.TotalSeconds / (float)SingletonMonoBehaviour<Bonus>.Instance.BonusDuration;
+            _imageProgressWinterIsComing.fillAmount = 1f - (float)time.TotalSeconds / SingletonMonoBehaviour<Bonus>.Instance.BonusDuration;
         }
         else 
         {

@@ -291,15 +291,15 @@ namespace QUAREDEX.GoldRush
             GameObject badge = null;
 
             // Slot 0 shows the previous mine, slot 1 the current one and slot 2 the locked one.
-            badge = (GameObject)Instantiate(_levelBadge, Vector3.zero, Quaternion.identity);
+            badge = Instantiate(_levelBadge, Vector3.zero, Quaternion.identity);
             badge.transform.SetParent(_pos0, false);
             badge.GetComponent<LevelBadgePresenter>().UpdatePreviousLevelInfo();
 
-            badge = (GameObject)Instantiate(_levelBadge, Vector3.zero, Quaternion.identity);
+            badge = Instantiate(_levelBadge, Vector3.zero, Quaternion.identity);
             badge.transform.SetParent(_pos1, false);
             badge.GetComponent<LevelBadgePresenter>().UpdateCurrentLevelInfo();
 
-            badge = (GameObject)Instantiate(_levelBadge, Vector3.zero, Quaternion.identity);
+            badge = Instantiate(_levelBadge, Vector3.zero, Quaternion.identity);
             badge.transform.SetParent(_pos2, false);
             badge.GetComponent<LevelBadgePresenter>().UpdateLockedMineInfo();
         }

@@ -140,15 +140,15 @@ namespace QUAREDEX.GoldRush
             int levelUpExp = progress.MaxXPForRank;
 
             _expCounter.text = string.Format(_indicatorFormats.ExpCounterFormat,
-                                    (int)(progress.Experience), (int)levelUpExp);
+                                    (int)(progress.Experience), levelUpExp);
             // The fill is total experience over the next threshold, e.g. 300 of 500 gives 0.6, not
             // progress within the current rank.
-            _expProgress.fillAmount = ((float)progress.Experience / levelUpExp);
+            _expProgress.fillAmount = (progress.Experience / levelUpExp);
 
             _goldCounter.text = string.Format(_indicatorFormats.GoldCounterFormat,
-                                    (int)(progress.Gold));
+                                    progress.Gold);
             _goldBarsCounter.text = string.Format(_indicatorFormats.GoldBarsCounterFormat,
-                                    (int)(progress.GoldBars));
+                                    progress.GoldBars);
         }
 
         public void OnUnlockBonusLevelClicked()
