@@ -18,7 +18,7 @@ namespace QUAREDEX.GoldRush
         {
             string filePath = Path.Combine(Application.persistentDataPath, DATA_SAVE_NAME);
             if (File.Exists(filePath))
-                return File.ReadAllText(Path.Combine(Application.persistentDataPath, DATA_SAVE_NAME));
+                return File.ReadAllText(filePath);
             else
                 return string.Empty;
         }

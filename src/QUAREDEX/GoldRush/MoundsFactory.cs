@@ -84,24 +84,24 @@ namespace QUAREDEX.GoldRush
         /// <returns> Random position based on level data </returns>
         private Vector3 GetRandomPosition()
         {
-            LevelData.MoundData minerData = GameModel.Instance.LevelsFactory.ActiveLevel.Mound;
+            LevelData.MoundData moundData = GameModel.Instance.LevelsFactory.ActiveLevel.Mound;
 
             #region Calculate Random Position
 
             float randX = 0;
-            randX += UnityEngine.Random.Range(-minerData.SpawnMaxDistance, minerData.SpawnMaxDistance); // Uniform Distribution
-            randX += randX > 0 ? minerData.SpawnPlayerOffset : -minerData.SpawnPlayerOffset; // Offset - 1|1
+            randX += UnityEngine.Random.Range(-moundData.SpawnMaxDistance, moundData.SpawnMaxDistance); // Uniform Distribution
+            randX += randX > 0 ? moundData.SpawnPlayerOffset : -moundData.SpawnPlayerOffset; // Offset - 1|1
 
             float randZ = 0;
-            randZ += UnityEngine.Random.Range(-minerData.SpawnMaxDistance, minerData.SpawnMaxDistance); // Uniform Distribution
+            randZ += UnityEngine.Random.Range(-moundData.SpawnMaxDistance, moundData.SpawnMaxDistance); // Uniform Distribution
             // Pushing away from zero by sign keeps the mound at least the offset away from the
             // player on this axis.
-            randZ += randZ > 0 ? minerData.SpawnPlayerOffset : -minerData.SpawnPlayerOffset; // Offset - 1|1
+            randZ += randZ > 0 ? moundData.SpawnPlayerOffset : -moundData.SpawnPlayerOffset; // Offset - 1|1
 
             float randY = 0;
             // Height is uniform within SpawnHeight plus or minus the threshold, e.g. 0 and 0.2
             // give a value in [-0.2, 0.2].
-            randY += UnityEngine.Random.Range(minerData.SpawnHeight - minerData.SpawnHeightThrethold, minerData.SpawnHeight + minerData.SpawnHeightThrethold); // Height Variation Uniform Distribution
+            randY += UnityEngine.Random.Range(moundData.SpawnHeight - moundData.SpawnHeightThrethold, moundData.SpawnHeight + moundData.SpawnHeightThrethold); // Height Variation Uniform Distribution
 
             return new Vector3(randX, randY, randZ);
 

@@ -220,14 +220,14 @@ namespace QUAREDEX.GoldRush
                 return assignedData.Prototype;
 
             // Create & Return Temporary Cube
-            var tempData = GameObject.CreatePrimitive(PrimitiveType.Cube);
+            var fallbackCube = GameObject.CreatePrimitive(PrimitiveType.Cube);
             // The fallback cube gets LootPanningView, so the GetComponent call in
             // InstantiateLootView still succeeds.
-            tempData.AddComponent<LootPanningView>();
-            tempData.AddComponent<Rigidbody>(); // Physics !
+            fallbackCube.AddComponent<LootPanningView>();
+            fallbackCube.AddComponent<Rigidbody>(); // Physics !
             // The cube is created live in the scene and then used as a prototype, so it stays
             // behind as an extra object.
-            return tempData;
+            return fallbackCube;
         }
 
         /// <summary> Update pebble layer animation </summary>

@@ -25,12 +25,12 @@ namespace QUAREDEX.GoldRush
 
 		private void Update()
 		{
-            int leftToReducePanCount =_progress.SelectedMound.CurrentPanCount;
+            int currentPanCount =_progress.SelectedMound.CurrentPanCount;
 		    // The pan count resets to zero on reaching PanCount, so its top value is PanCount-1.
 		    // With PanCount 3, a count of 2 fills fully.
 		    int panCount =_progress.SelectedMound.PanCount-1;
 			// Eases toward the target, scaled by frame time.
-			_imagePanProgress.fillAmount = Mathf.Lerp(_imagePanProgress.fillAmount, leftToReducePanCount/ ((float)panCount), Time.deltaTime*_progressFillSpeed);
+			_imagePanProgress.fillAmount = Mathf.Lerp(_imagePanProgress.fillAmount, currentPanCount/ ((float)panCount), Time.deltaTime*_progressFillSpeed);
 		}
 	}
 }
