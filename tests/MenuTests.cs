@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 9 to 13, from the main menu after the tutorial mine.</summary>
+    /// <summary>Main menu, rank up, winter, bonus codes and pause, from the main menu after the tutorial mine.</summary>
     public class MenuTests
     {
         private static readonly string[] Menu = Game.MainMenu;

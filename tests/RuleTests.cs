@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The rules the jobs rest on, on the player's scene loaded without running frames.</summary>
+    /// <summary>The game's rules (loot, ranks, mound spawning, mine progress), on the player's scene loaded without running frames.</summary>
     public class RuleTests
     {
         private static T Call<T>(object target, string method, params object[] args)

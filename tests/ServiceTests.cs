@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 14 to 19: saving, leaderboard, analytics, sound, pool and the scene helpers.</summary>
+    /// <summary>Saving, leaderboard, analytics, sound, pool and the scene helpers.</summary>
     public class ServiceTests
     {
         private static readonly string[] Menu = Game.Join(Game.MainMenu, new[] { "press ProgressTutorialPresenter.PassTutorial" });

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>Jobs 3 to 8 on the tutorial mine, played once through the player.</summary>
+    /// <summary>Tutorial screens, searching, panning, loot and cleared mounds on the tutorial mine, played once through the player.</summary>
     public class TutorialMineTests
     {
         [Fact]
